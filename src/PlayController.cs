@@ -662,10 +662,10 @@ public class PlayController : MonoBehaviour {
     }
     else {
       float acceleration = 1;
-      // Speed above 10 is still caught by the >5 check, so deceleration is 5 per second there as
-      // well. Otherwise it is 1 per second.
+      // Speed above 10 slows by 100 per second, above 5 by 5 per second, otherwise by 1 per
+      // second.
       if (speed > 10) acceleration = 100;
-      if (speed > 5) acceleration = 5;
+      else if (speed > 5) acceleration = 5;
       speed -= Time.deltaTime * acceleration;
       if (speed > 0.1f) {
 
@@ -1011,8 +1011,6 @@ public class PlayController : MonoBehaviour {
       new_highscore = true;
       PlayerPrefs.SetInt(highscore_key, level);
     }
-
-    new_highscore = true;
 
     GUIText GOLevelInfo = gameover_levelinfo.GetComponent<GUIText>();
 

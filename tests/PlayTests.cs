@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -220,5 +221,36 @@ public class PlayTests : GameTest
         Assert.NotEqual(top, detector.current);
         Run("show");
         Assert.EndsWith("under the crosshair: " + detector.current, output.ToString().Trim());
+    }
+
+    [Fact]
+    public void AFastFlingSlowsBy100PerSecondDownTo10()
+    {
+        PlayController play = Play(0, 0);
+        FieldInfo speed = typeof(PlayController).GetField("speed", BindingFlags.Instance | BindingFlags.NonPublic);
+        Run("mouse 343 214", "down", "mouse 543 214", "up");
+        float[] speeds = new float[6];
+        for (int i = 0; i < 6; i++)
+        {
+            speeds[i] = (float)speed.GetValue(play);
+            Run("frame");
+        }
+        Assert.Equal(new[] { 18f, 16f, 14f, 12f, 10f, 9.9f }, speeds.Select(s => (float)System.Math.Round(s, 2)));
+    }
+
+    [Fact]
+    public void GameOverShowsTheStoredBestUnlessBeaten()
+    {
+        PlayerPrefs.SetInt("HighscoreLevel_0_0", 5);
+        Play(0, 0);
+        Run("wait 31");
+        Assert.Equal("HIGHEST LEVEL: 5", Text("LevelInfo"));
+        Assert.Equal(5, PlayerPrefs.GetInt("HighscoreLevel_0_0"));
+
+        PlayerPrefs.SetInt("HighscoreLevel_0_0", 0);
+        Play(0, 0);
+        Run("wait 31");
+        Assert.Equal("YOU REACHED LEVEL 1", Text("LevelInfo"));
+        Assert.Equal(1, PlayerPrefs.GetInt("HighscoreLevel_0_0"));
     }
 }
