@@ -104,7 +104,9 @@ public class MenuTests : GameTest
     public void QuitShowsAnAdvertInTheFirstTwoRounds()
     {
         Load("mainmenu");
-        Run("click Quit", "wait 1");
+        Run("wait 3", "click Quit", "frame 5");
+        Assert.True(Find<GUITexture>("ScreenFader").color.a > 0);
+        Run("wait 1");
         Assert.True(Engine.quit);
         Assert.Contains("advert shown\nquit", output.ToString().Replace("\r", ""));
 

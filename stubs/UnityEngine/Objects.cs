@@ -114,7 +114,7 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public float fieldOfView = 60;
+        const float fieldOfView = 60;
 
         /// <summary>The camera on the active object tagged MainCamera.</summary>
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
