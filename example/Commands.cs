@@ -23,10 +23,10 @@ public static class Commands
                     else Engine.output.WriteLine("no active object " + arg);
                     break;
                 case "key": Engine.Key(arg); Frames(1); break;
-                case "mouse": Engine.Point(numbers()[0], numbers()[1]); Frames(1); break;
+                case "mouse": float[] point = numbers(); Engine.Point(point[0], point[1]); Frames(1); break;
                 case "down": Engine.Press(); Frames(1); break;
                 case "up": Engine.Release(); Frames(1); break;
-                case "screen": Engine.Resize((int)numbers()[0], (int)numbers()[1]); Frames(1); break;
+                case "screen": float[] size = numbers(); Engine.Resize((int)size[0], (int)size[1]); Frames(1); break;
                 case "show": Show(); break;
                 default: Engine.output.WriteLine("commands: wait S, frame [N], click NAME, key escape, mouse X Y, down, up, screen W H, show"); break;
             }

@@ -54,10 +54,16 @@ public abstract class GameTest : IDisposable
         GameData.game_difficulty = difficulty;
         GameData.game_object = shape;
         Load("play");
-        Assert.True(Engine.quit);
-        Engine.quit = false;
+        GoOnBehindTheCheck();
         Run("frame");
         return Find<PlayController>("Main Camera");
+    }
+
+    /// <summary>The play scene's genuine-copy check must have asked to quit; the test goes on behind it.</summary>
+    protected static void GoOnBehindTheCheck()
+    {
+        Assert.True(Engine.quit);
+        Engine.quit = false;
     }
 
     /// <summary>The number asked for: "Find n" or "Shoot to n.".</summary>

@@ -16,8 +16,7 @@ public class PlayTests : GameTest
         Load("mainmenu");
         Run("click Start", "wait 1");
         Assert.Equal("play", Engine.scene);
-        Assert.True(Engine.quit);
-        Engine.quit = false;
+        GoOnBehindTheCheck();
         Run("frame");
         Assert.Equal("Level 1/" + LevelData.GetNumLevels(0), Text("Level"));
         Assert.Equal("Find " + LevelData.GetSequenceValue(1, 0), Text("NextInfo"));
@@ -127,8 +126,7 @@ public class PlayTests : GameTest
 
         Run("click PlayAgain", "frame");
         Assert.Equal("play", Engine.scene);
-        Assert.True(Engine.quit);
-        Engine.quit = false;
+        GoOnBehindTheCheck();
         Run("wait 31", "key escape", "frame");
         Assert.Equal("mainmenu", Engine.scene);
         Assert.Equal(1, Time.timeScale);
