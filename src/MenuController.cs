@@ -62,7 +62,8 @@ public class MenuController : MonoBehaviour
 	}
 
     /// <summary>
-    /// Ad result callback: clears the ad request and permits quitting, whatever the ad result was.
+    /// Ad result callback, also called when no ad is ready: clears the ad request and permits
+    /// quitting, whatever the ad result was.
     /// </summary>
     void Done()
     {
@@ -72,8 +73,8 @@ public class MenuController : MonoBehaviour
 	
 	void Update () 
     {
-        // While an ad is pending, every other behaviour of this button is suspended; Show is
-        // retried each frame until the ads service is ready.
+        // While an ad is pending, every other behaviour of this button is suspended; the ad is
+        // shown if the ads service is ready, else quitting is allowed without it.
         if (menutype == MenuType.Quit && ads && !allowquit)
         {
             if (Advertisement.isReady())
@@ -87,6 +88,8 @@ public class MenuController : MonoBehaviour
                 };
                 Advertisement.Show(null, options);
             }
+            else
+                Done();
             return;
         }
 

@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         GameData.mute = false;
         GameData.reload_highscore = true;
         GameData.round = GameData.last_high_level = 0;
+        UnityEngine.Advertisements.Advertisement.isSupported = true;
         Scenes.Register();
     }
 

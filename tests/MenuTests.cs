@@ -117,6 +117,14 @@ public class MenuTests : GameTest
         Run("frame", "key escape", "wait 1");
         Assert.True(Engine.quit);
         Assert.DoesNotContain("advert", output.ToString());
+
+        Engine.quit = false;
+        GameData.round = 0;
+        UnityEngine.Advertisements.Advertisement.isSupported = false;
+        Load("mainmenu");
+        Run("click Quit", "wait 1");
+        Assert.True(Engine.quit);
+        Assert.DoesNotContain("advert", output.ToString());
     }
 
     [Fact]

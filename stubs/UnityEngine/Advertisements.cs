@@ -1,5 +1,5 @@
-// Stand-in for the engine's advertising service, which is not rebuilt here: supported, ready once
-// initialised; Show prints that an advert was shown and reports it finished.
+// Stand-in for the engine's advertising service, which is not rebuilt here: supported unless a test
+// says otherwise, ready once initialised on a supported platform; Show prints that an advert was shown and reports it finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -16,12 +16,12 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
-        public static bool isSupported => true;
+        public static bool isSupported = true;
         public static bool allowPrecache;
 
         public static void Initialize(string appId, bool testMode) => initialized = true;
 
-        public static bool isReady() => initialized;
+        public static bool isReady() => isSupported && initialized;
 
         public static void Show(string zoneId, ShowOptions options)
         {
