@@ -1191,13 +1191,15 @@ public class PlayController : MonoBehaviour {
 
       bar_music_volume = GUI.HorizontalSlider(new Rect(midleX + (25 * zoomfactor), midleY + (117 * zoomfactor), 190 * zoomfactor, 20 * zoomfactor), bar_music_volume, 0.0F, 1.0F);
 
-      // Any slider movement clears mute and writes the value back to GameData. Saving to
-      // PlayerPrefs happens in other calls.
+      // Any slider movement clears mute and writes the value back to GameData; unless both
+      // volumes stay under 0.1, the sounds are unmuted too. Saving to PlayerPrefs happens in other
+      // calls.
       if (GameData.volume_fx != bar_fx_volume) {
         GameData.mute = false;
         GameData.volume_fx = bar_fx_volume;
         SetFXVolume();
         SetMutedIcon();
+        if (!GameData.mute) UnMute();
       }
 
       if (GameData.volume_music != bar_music_volume) {
@@ -1205,6 +1207,7 @@ public class PlayController : MonoBehaviour {
         GameData.volume_music = bar_music_volume;
         SetMusicVolume();
         SetMutedIcon();
+        if (!GameData.mute) UnMute();
       }
     }
   }
