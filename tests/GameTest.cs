@@ -104,8 +104,8 @@ public abstract class GameTest : IDisposable
         Run("mouse 343 214", "down", $"mouse {(hole % 2 == 0 ? 293 : 393)} {(hole < 2 ? 264 : 164)}", "up", "wait 1.2");
     }
 
-    /// <summary>Finds every number of the level, then throws the object at the right hole or another.</summary>
-    protected static void PlayLevel(bool right = true)
+    /// <summary>Finds every number of the level, until the holes show theirs.</summary>
+    protected static void FindAll()
     {
         for (int i = 0; Text("NextInfo").StartsWith("Find"); i++)
         {
@@ -113,6 +113,12 @@ public abstract class GameTest : IDisposable
             FindWanted();
         }
         Run("frame 2");
+    }
+
+    /// <summary>Finds every number of the level, then throws the object at the right hole or another.</summary>
+    protected static void PlayLevel(bool right = true)
+    {
+        FindAll();
         int hole = Hole(Wanted);
         Shoot(right ? hole : (hole + 1) % 4);
     }

@@ -75,8 +75,7 @@ public class PlayTests : GameTest
         Assert.Equal("Level 2/30", Text("Level"));
         Assert.False(Shown("Life1"));
 
-        for (int i = 0; i < 20 && Text("NextInfo").StartsWith("Find"); i++) FindWanted();
-        Run("frame 2");
+        FindAll();
         Assert.NotEqual(holes, Enumerable.Range(0, 4).Select(i => Find<TextMesh>("Hole" + i).text));
         Shoot(Hole(Wanted));
         Assert.True(InfoSays("Great!") && InfoSays("+" + LevelData.GetSequenceLength(2) * 3 + " sec"));
