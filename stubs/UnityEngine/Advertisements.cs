@@ -1,5 +1,6 @@
 // Stand-in for the engine's advertising service, which is not rebuilt here: supported unless a test
-// says otherwise, ready once initialised on a supported platform; Show prints that an advert was shown and reports it finished.
+// says otherwise, ready once initialised on a supported platform; Show prints that an advert was
+// shown and reports it finished.
 using System;
 
 namespace UnityEngine.Advertisements
