@@ -9,7 +9,7 @@ public class AudioSetupController : MonoBehaviour {
     void Start () {
         // Scale relative to an 800-pixel-high reference screen, doubled; at 800 pixels high
         // zoomfactor is 2, at 400 it is 1.
-        zoomfactor = (float)Screen.height / 800.0f * 2.0f;
+        zoomfactor = Screen.height / 800.0f * 2.0f;
         music = Camera.main.gameObject.GetComponent<AudioSource>();
 	}
 	

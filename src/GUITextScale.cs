@@ -35,11 +35,11 @@ public class GUITextScale : MonoBehaviour {
     void UpdateText()
     {
         // E.g. at 858 pixels high fh is 2, so a 14-point font becomes 28.
-        float fh =  (float)Screen.height / default_screen_height;
+        float fh =  Screen.height / default_screen_height;
         
         if (debug_info) Debug.Log("Current Develop width: " + Screen.width + "   Develop height: " + Screen.height + "  |  Code Develop width: " + default_screen_width + "   Develop height: " + default_screen_height);
         // Always scales from the size read at Start, so repeated resizes do not compound.
-        guitxt.fontSize = (int)((float)initial_font_size * fh);
+        guitxt.fontSize = (int)(initial_font_size * fh);
         current_screen_width = Screen.width;
         current_screen_height = Screen.height;
     }

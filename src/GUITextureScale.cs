@@ -36,8 +36,8 @@ public class GUITextureScale : MonoBehaviour {
     {
         // E.g. on a 1372 by 858 screen fw and fh are both 2, so a 100 by 50 inset becomes 200 by
         // 100.
-        float fw =  (float)Screen.width / default_screen_width;
-        float fh =  (float)Screen.height / default_screen_height;
+        float fw =  Screen.width / default_screen_width;
+        float fh =  Screen.height / default_screen_height;
         
         if (debug_info) Debug.Log("Current Develop width: " + Screen.width + "   Develop height: " + Screen.height + "  |  Code Develop width: " + default_screen_width + "   Develop height: " + default_screen_height + "  |  fw: " + fw + " fh: " + fh );
         Rect r = new Rect();
