@@ -565,14 +565,14 @@ public class PlayController : MonoBehaviour {
 
     Vector3 direcion = Input.mousePosition - mouse_old_position;
     float rot_direction = Vector3.Angle(direcion, new Vector3(1, 0, 0));
-    float speed_treshold = Vector3.Distance(mouse_current_position, mouse_previous_2frame_position);
+    float release_speed = Vector3.Distance(mouse_current_position, mouse_previous_2frame_position);
     // This overrides object_rotation_steps, so the fling direction vector always uses 10 degree
     // components.
     cube_rot_steps = 10;
 
     // The release speed is measured across two frames. If it is 0.5 px or less, there is no
     // follow-through spin.
-    if (speed_treshold > 0.5f) 
+    if (release_speed > 0.5f) 
       speed = Vector3.Distance(mouse_current_position, mouse_old_position) * 0.1f;
     else
       speed = 0;
