@@ -326,7 +326,7 @@ public class PlayController : MonoBehaviour {
     }
     // Runs every unpaused frame in every state, so the hold and spin rotation is applied after the
     // state logic.
-    RotatePolygon();
+    RotateCurrentObject();
   }
   void LateUpdate() {
     // The camera eases toward camera_position at a rate of 2 per second. It is near while
@@ -380,7 +380,7 @@ public class PlayController : MonoBehaviour {
   /// mode 0 walks the level's sequence. Any other mode advances the state after a single correct
   /// face.
   /// </summary>
-  private void HandleInputSearchNumber(int mode, GameObject cube) {
+  private void HandleInputSearchNumber(int mode, GameObject search_object) {
     // drag
     if (Input.GetButtonDown("Fire1")) {
       hold = true;
@@ -388,7 +388,7 @@ public class PlayController : MonoBehaviour {
       mouse_last_position = Input.mousePosition;
       old_distance = 0;
       allow_rotate = false;
-      hold_rotation = cube.transform.rotation;
+      hold_rotation = search_object.transform.rotation;
 
       if (!touching) {
         // init check to tap some area
@@ -653,7 +653,7 @@ public class PlayController : MonoBehaviour {
   /// <summary>
   /// Rotates the current object.
   /// </summary>
-  private void RotatePolygon() {
+  private void RotateCurrentObject() {
     Quaternion rot = current_object.transform.rotation;
     if (hold) {
       rot = hold_rotation;
