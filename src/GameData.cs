@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameData : MonoBehaviour {
 
-    public static int game_difficulty = 1;
+    public static int game_difficulty = (int)SetupDifficulty.DifficultyType.normal;
     public static int game_object;
     public static float volume_fx = 0.8f;
     public static float volume_music = 0.8f;

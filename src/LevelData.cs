@@ -32,7 +32,7 @@ public static class LevelData {
     /// </summary>
     static int GetNumFaces()
     {
-        if (GameData.game_object == 0) return 6;
+        if (GameData.game_object == (int)SelectObject.ObjectType.cube) return 6;
         return 18;
     }
 

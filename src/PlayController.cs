@@ -228,7 +228,7 @@ public class PlayController : MonoBehaviour {
 
     // init
     game_state = 0;
-    if (GameData.game_object == 0) {
+    if (GameData.game_object == (int)SelectObject.ObjectType.cube) {
       current_object = cube;
       object_rotation_steps = 90;
     } else { 
@@ -246,7 +246,7 @@ public class PlayController : MonoBehaviour {
     
     // Starting time is 10 s for the cube and 18 s for the polygon, which has more faces to search.
     time_left = 10;
-    if (GameData.game_object == 1) time_left = 18;
+    if (GameData.game_object == (int)SelectObject.ObjectType.polygon) time_left = 18;
     InitHoleNumbers();
     UpdateNextInfoText(false);
     InitLifeTextures();
@@ -305,7 +305,7 @@ public class PlayController : MonoBehaviour {
         break;
       // wait one frame so that level can init
       case 1:
-        if (GameData.game_object == 0) HandleInputSearchNumber(0, cube);
+        if (GameData.game_object == (int)SelectObject.ObjectType.cube) HandleInputSearchNumber(0, cube);
         else HandleInputSearchNumber(0, polygon);
         break;
 
@@ -431,7 +431,7 @@ public class PlayController : MonoBehaviour {
         GotItInfoStart();
 
         // bonus time below hard mode
-        if (GameData.game_difficulty < 2) {
+        if (GameData.game_difficulty < (int)SetupDifficulty.DifficultyType.hard) {
           time_left += 3;
           additionalInfo.NewInfo("+3 sec");
         }
@@ -593,7 +593,7 @@ public class PlayController : MonoBehaviour {
 
     primary_rotation = Quaternion.Euler(rot) * primary_rotation;
 
-    if (GameData.game_object == 1) {
+    if (GameData.game_object == (int)SelectObject.ObjectType.polygon) {
       Vector3 e = primary_rotation.eulerAngles;
       primary_rotation = Quaternion.Euler(new Vector3( AlignToAngle(e.x, cube_rot_steps), AlignToAngle(e.y, cube_rot_steps), AlignToAngle(e.z, cube_rot_steps)));
     }
@@ -744,7 +744,7 @@ public class PlayController : MonoBehaviour {
     game_state = 0;
     camera_position = position_near;
     fadenkreuz_alpha = 1;
-    if (GameData.game_object == 0) {
+    if (GameData.game_object == (int)SelectObject.ObjectType.cube) {
       polygon.SetActive(false);
       cube.SetActive(true);
       cube.transform.position = Vector3.zero;
@@ -758,7 +758,7 @@ public class PlayController : MonoBehaviour {
       sequence_length = LevelData.GetSequenceLength(level);
       CubeAssignTextures();
     }
-    else if (GameData.game_object == 1) {
+    else if (GameData.game_object == (int)SelectObject.ObjectType.polygon) {
       cube.SetActive(false);
       polygon.SetActive(true);
       polygon.transform.position = Vector3.zero;
@@ -793,12 +793,12 @@ public class PlayController : MonoBehaviour {
     // Every 10 levels on difficulty 1, or every 5 on difficulty 2, one life is returned, up to 3.
     // Difficulty 0 never gets lives back.
     add_life += 1;
-    if (GameData.game_difficulty == 1 && add_life >= 10) {
+    if (GameData.game_difficulty == (int)SetupDifficulty.DifficultyType.normal && add_life >= 10) {
       add_life = 0;
       if (lifes < 3) lifes += 1;
     }
 
-    if (GameData.game_difficulty == 2 && add_life >= 5) {
+    if (GameData.game_difficulty == (int)SetupDifficulty.DifficultyType.hard && add_life >= 5) {
       add_life = 0;
       if (lifes < 3) lifes += 1;
     }
@@ -940,12 +940,12 @@ public class PlayController : MonoBehaviour {
   /// </summary>
   private void CorrectHole() {
     float sec = 5;
-    if (GameData.game_object == 1) sec = 9;
+    if (GameData.game_object == (int)SelectObject.ObjectType.polygon) sec = 9;
 
-    if (GameData.game_difficulty == 2) { // hard mode
+    if (GameData.game_difficulty == (int)SetupDifficulty.DifficultyType.hard) { // hard mode
       // On hard mode the bonus scales with the sequence length: 3 s per face for the cube and 5 s
       // per face for the polygon. Example: a sequence of 4 on the cube gives 12 s.
-      if (GameData.game_object == 0) sec = LevelData.GetSequenceLength(level) * 3;
+      if (GameData.game_object == (int)SelectObject.ObjectType.cube) sec = LevelData.GetSequenceLength(level) * 3;
       else sec = LevelData.GetSequenceLength(level) * 5;
     }
 
