@@ -47,7 +47,7 @@ public static class LevelData {
     }
 
     /// <summary>
-    /// The number on a face, 0 to 17. Faces step by 7 through 1 to 19, so no two faces share a
+    /// The number on face 0 to 17. Faces step by 7 through 1 to 19, so no two faces share a
     /// number; the numbers move on each time the level reaches a multiple of new_numbers.
     /// </summary>
     public static int GetFieldValue(int level, int face)
